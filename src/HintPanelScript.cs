@@ -1,0 +1,97 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class HintPanelScript : MonoBehaviour {
+
+	#region Inspector variables
+		[SerializeField]
+		private GameObject subscribeButtonObject;
+	
+		[SerializeField]
+		private GameObject subscribedIconObject;
+	
+		[SerializeField]
+		private Text oneTileHintText;	
+		[SerializeField]
+		private Text threeTilesHintText;
+	#endregion
+
+	private int siblingIndexAtStart;
+
+	void Start ()
+	{
+		siblingIndexAtStart = transform.GetSiblingIndex();
+	}
+
+	void OnEnable()
+	{
+		AudioManager.Instance.PlayAudioClip("swoosh" , 1f);
+
+		string oneTileHintMessage = string.Empty;
+		string threeTilesHintMessage = string.Empty;
+		
+		if(CSharpSingleton < PlayerService >.Instance.Player.IsSubscribed)
+		{
+			subscribeButtonObject.SetActive(false);
+			subscribedIconObject.SetActive(true);
+			oneTileHintMessage = Localize.GetWord("hints_popup_1tile_info02" , "Place 1 Tile!");
+			threeTilesHintMessage = Localize.GetWord("hints_popup_3tile_info02" , "Remove 3 random tiles!");
+		}
+		else
+		{
+			subscribeButtonObject.SetActive(true);
+			subscribedIconObject.SetActive(false);
+			oneTileHintMessage = Localize.GetWord("hints_popup_1tile_info01" , "Place 1 Tile! Just watch a video Ads.");
+			threeTilesHintMessage = Localize.GetWord("hints_popup_3tile_info01" , "Remove 3 random tiles!\nJust watch a video ads.");
+		}
+
+		oneTileHintText.text = oneTileHintMessage;
+		threeTilesHintText.text = threeTilesHintMessage;
+	}
+		
+	/// <summary>
+	/// Raises the one hint button click event.
+	/// </summary>
+	public void OnOneHintButtonClick()
+	{
+	}//
+	
+	/// <summary>
+	/// Raises the three random hint button click event.
+	/// </summary>
+	public void OnThreeRandomHintButtonClick()
+	{
+	}//
+	
+	/// <summary>
+	/// Raises the send free hint button event.
+	/// </summary>
+	public void AskFriendAskButtonClick()
+	{
+		MSP_FacebookShareScript.Instance.PostWithAuthCheck_Hint();
+		UnityAnalyticManagerScript.Instance.SetAnalyticCustomEvent("Player taps ask a friend hint.", null);
+	}//
+
+
+	/// <summary>
+	/// Raises the subscribe button clicked event.
+	/// </summary>
+	public void OnSubscribeButtonClicked()
+	{
+		UIManagerScript.Instance.subscriptionPanel.SetCurrentState(State.Subscription);
+		UIManagerScript.Instance.IsEnableSubscriptionPanel = true;
+		UIManagerScript.Instance.IsEnablePuzzleHintPanel = false;
+	}//
+
+	
+	/// <summary>
+	/// Raises the close button click event.
+	/// </summary>
+	public void OnCloseButtonClick()
+	{
+		UIManagerScript.Instance.backPanelName = "GAMEPLAY_BACK";
+		UIManagerScript.Instance.IsEnablePuzzleHintPanel = false;
+		AudioManager.Instance.PlayAudioClip("buttonpress",1f);
+		UnityAnalyticManagerScript.Instance.SetAnalyticCustomEvent("Player taps cancel on hint screen.", null);
+	}//
+}//
