@@ -82,7 +82,14 @@ public class AdvanceButtonFunctions : MonoBehaviour,IPointerDownHandler,IPointer
     {
         if (!CSharpSingleton < PlayerStoreService >.Instance.IsSeasonPurchased(aname))
         {
-            throw new System.NotImplementedException("Buy this using season pass API");
+            PuzzleTitleSeason season = CSharpSingleton<PuzzleCatalogService>.Instance.GetSeason(aname) ?? new PuzzleTitleSeason { SeasonID = aname };
+            CSharpSingleton<PlayerStoreService>.Instance.PurchaseSeason(PuzzleCategoryManager.Instance.Category, season, OnSeasonPurchased);
         }
+    }
+
+    void OnSeasonPurchased(BaseAPI result)
+    {
+        youhaveSeasonObject.SetActive(result.Success);
+        youDontHaveSeasonObject.SetActive(!result.Success);
     }
 }//

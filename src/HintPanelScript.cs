@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -54,6 +56,9 @@ public class HintPanelScript : MonoBehaviour {
 	/// </summary>
 	public void OnOneHintButtonClick()
 	{
+		FindObjectOfType<Galrerex.HintScript>().PlaceSingleCellWithinWord();
+		UIManagerScript.Instance.backPanelName = "GAMEPLAY_BACK";
+		UIManagerScript.Instance.IsEnablePuzzleHintPanel = false;
 	}//
 	
 	/// <summary>
@@ -61,6 +66,30 @@ public class HintPanelScript : MonoBehaviour {
 	/// </summary>
 	public void OnThreeRandomHintButtonClick()
 	{
+		GridWord word = GridInteraction.Instance.currentSelectedWord;
+		// the letters that the word's open cells still need
+		List<string> needed = new List<string>();
+		foreach (Transform cell in word.wordCells)
+		{
+			if (!cell.GetComponent<CellScript>().isFilled)
+			{
+				needed.Add(cell.GetComponent<CellScript>().SolutionText.text);
+			}
+		}
+		System.Random random = new System.Random();
+		int removed = 0;
+		foreach (GameObject keyObject in word.keyBoardCells.OrderBy(k => random.Next()))
+		{
+			InputKeyboardKey key = keyObject.GetComponent<InputKeyboardKey>();
+			if (removed < 3 && !key.isDisable && !needed.Remove(key.keyValue))
+			{
+				key.isDisable = true;
+				keyObject.SetActive(false);
+				removed++;
+			}
+		}
+		UIManagerScript.Instance.backPanelName = "GAMEPLAY_BACK";
+		UIManagerScript.Instance.IsEnablePuzzleHintPanel = false;
 	}//
 	
 	/// <summary>
@@ -78,7 +107,7 @@ public class HintPanelScript : MonoBehaviour {
 	/// </summary>
 	public void OnSubscribeButtonClicked()
 	{
-		UIManagerScript.Instance.subscriptionPanel.SetCurrentState(State.Subscription);
+		UIManagerScript.Instance.subscriptionPanel.SetCurrentState(SubscriptionPanel.State.Subscription);
 		UIManagerScript.Instance.IsEnableSubscriptionPanel = true;
 		UIManagerScript.Instance.IsEnablePuzzleHintPanel = false;
 	}//

@@ -166,6 +166,8 @@ public class MSP_FacebookShareScript : MonoBehaviour {
         JSONObject json = new JSONObject(result.RawResult);
         UserName = json.GetField("name").ToString().Trim(new char[] { '"' }).Unescape();
         UserID = SPFacebook.instance.UserId;
+        UIManagerScript.Instance.IsEnableProgressPanel = false;
+        OnAuth();
     }
 
     IEnumerator PostFBScreenshot() {

@@ -74,7 +74,7 @@ public class NextEpisodePanelScript : MonoBehaviour
 		// Render Puzzle Grid
 		StartCoroutine (downloadXML (puzzle.SeasonID, myEpisodeGrid.gameObject));
 
-		bool isComplete = PuzzleStateService.IsCompleted (puzzle.SeasonID);
+		bool isComplete = PuzzleStateService.IsCompleted (puzzle.ID);
 
 		if (PuzzleCategoryManager.Instance.isPlayingTodaysPuzzle) { 
 			homeOrNextText.text = Localize.GetWord (homeCSV, "HOME");

@@ -214,7 +214,7 @@ public class PuzzleStoreSeasonPanel : MonoBehaviour
                 }
                 else
                 {
-                    UIManagerScript.Instance.subscriptionPanel.SetCurrentState(State.SeasonPasses);
+                    UIManagerScript.Instance.subscriptionPanel.SetCurrentState(SubscriptionPanel.State.SeasonPasses);
                     UIManagerScript.Instance.IsEnableSubscriptionPanel = true;
                 }
             });
@@ -307,7 +307,7 @@ public class PuzzleStoreSeasonPanel : MonoBehaviour
 
     public void OnSubscriptionButtonClick()
     {
-        UIManagerScript.Instance.subscriptionPanel.SetCurrentState(State.Subscription);
+        UIManagerScript.Instance.subscriptionPanel.SetCurrentState(SubscriptionPanel.State.Subscription);
         UIManagerScript.Instance.IsEnableSubscriptionPanel = true;
     }
 

@@ -1,0 +1,5 @@
+public struct IntVectore2
+{
+	public int col;
+	public int row;
+}//

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class PuzzleCategory
+{
+	public string CategoryID;
+	public string CategoryName;
+}//

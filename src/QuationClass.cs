@@ -1,0 +1,6 @@
+public class QuationClass
+{
+	public string word_id;
+	public string number;
+	public string quation;
+}//

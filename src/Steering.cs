@@ -1,0 +1,6 @@
+public enum Steering
+{
+	xAxis,
+	yAxis,
+	zAxis
+}//
