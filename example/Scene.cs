@@ -176,16 +176,22 @@ public class Scene
         return output;
     }
 
-    // Sends a pointer down, up and click to the active object of that name on top (the last drawn).
+    // The active object of that name on top (the last drawn), or null.
+    public GameObject Find(string name)
+    {
+        GameObject found = null;
+        Walk(canvas.transform, t => found = t.name == name ? t.gameObject : found);
+        return found;
+    }
+
+    // Sends a pointer down, up and click to the active object of that name on top.
     public bool Tap(string name)
     {
-        List<GameObject> found = new List<GameObject>();
-        Walk(canvas.transform, t => { if (t.name == name) found.Add(t.gameObject); });
-        if (found.Count == 0)
+        GameObject target = Find(name);
+        if (target == null)
         {
             return false;
         }
-        GameObject target = found.Last();
         foreach (Component handler in target.transform.GetComponents<Component>())
         {
             Engine.Guard(() => (handler as IPointerDownHandler)?.OnPointerDown(new PointerEventData()));

@@ -46,6 +46,23 @@ public static class Game
         return scene.Show();
     }
 
+    // What the game printed (URLs opened, posts, shares) while the lines ran.
+    public static string Printed(this Scene scene, params string[] lines)
+    {
+        TextWriter console = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            scene.Do(lines);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString();
+    }
+
     static Scene Checked(Scene scene)
     {
         Assert.Null(Engine.lastException);
