@@ -253,8 +253,17 @@ public class Scene
             if (t.GetComponents<Component>().Any(c => c is IPointerClickHandler))
             {
                 string button = "[" + t.name + "]";
-                bool joined = t.childCount == 0 && text.Length > 0 && text.ToString().EndsWith("]\n") && text.ToString().Split('\n').Reverse().Skip(1).First().StartsWith(indent + "[");
-                text.Append(joined ? "" : indent).Remove(text.Length - (joined ? 1 : 0), joined ? 1 : 0).Append((joined ? " " : "") + button + "\n");
+                string shown = text.ToString().TrimEnd('\n');
+                string lastLine = shown.Substring(shown.LastIndexOf('\n') + 1);
+                if (t.childCount == 0 && lastLine.StartsWith(indent + "[") && lastLine.EndsWith("]"))
+                {
+                    text.Length--;
+                    text.Append(" " + button + "\n");
+                }
+                else
+                {
+                    text.Append(indent + button + "\n");
+                }
             }
             else if (label != null && label.text != string.Empty)
             {

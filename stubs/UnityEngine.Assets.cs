@@ -103,7 +103,6 @@ namespace UnityEngine
     public class Texture2D : Object
     {
         public int width, height;
-        public byte[] data;
 
         public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipChain = true)
         {
@@ -111,7 +110,7 @@ namespace UnityEngine
             this.height = height;
         }
 
-        // Takes a PNG: its size is read from the header, the bytes are kept as they are.
+        // Takes a PNG: its size is read from the header; nothing is drawn here, so its pixels are not decoded.
         public bool LoadImage(byte[] bytes)
         {
             if (bytes == null || bytes.Length < 24 || bytes[1] != 'P' || bytes[2] != 'N' || bytes[3] != 'G')
@@ -120,7 +119,6 @@ namespace UnityEngine
             }
             width = (bytes[16] << 24) | (bytes[17] << 16) | (bytes[18] << 8) | bytes[19];
             height = (bytes[20] << 24) | (bytes[21] << 16) | (bytes[22] << 8) | bytes[23];
-            data = bytes;
             return true;
         }
 

@@ -472,11 +472,6 @@ namespace UnityEngine
         internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         static Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
-        public static IEnumerable<GameObject> Roots
-        {
-            get { return objects.Where(o => o.transform.parent == null).ToList(); }
-        }
-
         // Runs one frame: Start, Update, the coroutines, the end of the frame, then the destroyed objects.
         public static void Frame()
         {

@@ -73,6 +73,19 @@ public class StoreAndSocialTests
     }
 
     [Fact]
+    public void PaidSubscriptionChangesTheHintPanel()
+    {
+        Scene scene = Game.Start();
+        scene.Do("tap MyPuzzles", "tap Sunny Side Diner", "tap Sunny Side Diner S1 E1", "tap HintButton", "tap SubscribeButton");
+        AppStore.paid = true;
+        scene.Do("tap SubscribeButton", "tap NoButton");
+        Assert.True(PlayerService.Instance.Player.IsSubscribed);
+        string hints = scene.Do("tap HintButton");
+        Assert.Contains("\"Place 1 Tile!\"", hints);
+        Assert.Contains("<SubscribedIconObject>", hints);
+    }
+
+    [Fact]
     public void PricesComeFromTheStore()
     {
         Scene scene = Game.Start();
