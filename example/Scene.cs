@@ -50,7 +50,10 @@ public class Scene
         GameObject playArea = orientation.playArea = Panel("PlayArea");
         GridInteraction gridInteraction = Fill(playArea.AddComponent<GridInteraction>());
         playArea.AddComponent<HintScript>();
-        Fill(Child(playArea, "GAMEPLAY_BACK").AddComponent<HeaderPanelScript>());
+        // the header's script stays active on the managers while the play area hides; its buttons are in the play area
+        HeaderPanelScript header = Fill(Child(managers, "GAMEPLAY_BACK").AddComponent<HeaderPanelScript>());
+        GameObject headerButtons = Child(playArea, "Header");
+        header.transform.Cast<Transform>().ToList().ForEach(button => button.SetParent(headerButtons.transform));
         GridGenerator gridGenerator = Child(playArea, "Grid").AddComponent<GridGenerator>();
         gridGenerator.grid = gridGenerator.gameObject.AddComponent<GridLayoutGroup>();
         ((RectTransform)gridGenerator.transform).sizeDelta = new Vector2(600, 600);
@@ -58,7 +61,6 @@ public class Scene
         Child(playArea, "Keyboard").AddComponent<InputKeyboard>().keyPrefab = Prefab("Key", typeof(Image), typeof(InputKeyboardKey));
         ButtonTo(playArea, "PrevClue", gridInteraction.PrevQuation);
         ButtonTo(playArea, "NextClue", gridInteraction.NextQuation);
-        ButtonTo(playArea, "OK", gridInteraction.selectNextKey);
         HintButtonUI hintButton = ButtonTo(playArea, "HintButton", null).AddComponent<HintButtonUI>();
         hintButton.GetComponent<Button>().onClick.AddListener(hintButton.OnHintButtonClick);
 
@@ -71,7 +73,6 @@ public class Scene
         newSeason.aname = "112";
         newSeason.youhaveSeasonObject = Text(newSeason.gameObject, "Owned", "Harbor Lights Season 2 is yours!");
         newSeason.youDontHaveSeasonObject = Text(newSeason.gameObject, "NotOwned", "New: Harbor Lights Season 2");
-        newSeason.youhaveSeasonObject.SetActive(false);
 
         // My Puzzles
         MyPuzzlePanelScript myPuzzles = Panel("MyPuzzlePanel").AddComponent<MyPuzzlePanelScript>();

@@ -20,6 +20,17 @@ public class AdvanceButtonFunctions : MonoBehaviour,IPointerDownHandler,IPointer
         btn = GetComponent<Button>();
 
     }
+
+    //shows whether the player owns the season
+    void OnEnable()
+    {
+        if (aname != string.Empty)
+        {
+            bool owned = CSharpSingleton<PlayerStoreService>.Instance.IsSeasonPurchased(aname);
+            youhaveSeasonObject.SetActive(owned);
+            youDontHaveSeasonObject.SetActive(!owned);
+        }
+    }
     public void OnPointerDown(PointerEventData eventData)
     {
         if(btn.interactable==false)
@@ -82,8 +93,16 @@ public class AdvanceButtonFunctions : MonoBehaviour,IPointerDownHandler,IPointer
     {
         if (!CSharpSingleton < PlayerStoreService >.Instance.IsSeasonPurchased(aname))
         {
-            PuzzleTitleSeason season = CSharpSingleton<PuzzleCatalogService>.Instance.GetSeason(aname) ?? new PuzzleTitleSeason { SeasonID = aname };
-            CSharpSingleton<PlayerStoreService>.Instance.PurchaseSeason(PuzzleCategoryManager.Instance.Category, season, OnSeasonPurchased);
+            if (CSharpSingleton<PlayerService>.Instance.Player.player.balance.season_pass > 0)
+            {
+                PuzzleTitleSeason season = CSharpSingleton<PuzzleCatalogService>.Instance.GetSeason(aname) ?? new PuzzleTitleSeason { SeasonID = aname };
+                CSharpSingleton<PlayerStoreService>.Instance.PurchaseSeason(PuzzleCategoryManager.Instance.Category, season, OnSeasonPurchased);
+            }
+            else
+            {
+                UIManagerScript.Instance.subscriptionPanel.SetCurrentState(SubscriptionPanel.State.SeasonPasses);
+                UIManagerScript.Instance.IsEnableSubscriptionPanel = true;
+            }
         }
     }
 
@@ -91,5 +110,9 @@ public class AdvanceButtonFunctions : MonoBehaviour,IPointerDownHandler,IPointer
     {
         youhaveSeasonObject.SetActive(result.Success);
         youDontHaveSeasonObject.SetActive(!result.Success);
+        if (!result.Success)
+        {
+            UIManagerScript.Instance.ShowAlert(Localize.GetWord("purchase_season_complete_error", "Something went wrong =("));
+        }
     }
 }//

@@ -57,14 +57,25 @@ public class InputKeyboard : MonoBehaviour
 
 	/// <summary>
 	/// Puts the key's letter into the selected cell and takes the key out of the hand; a full grid ends the puzzle.
+	/// A letter that is not locked is replaced: the keys that the cell took go back to their words' hands.
 	/// </summary>
 	public void PlaceKey(InputKeyboardKey key)
 	{
 		GridInteraction gridInteraction = GridInteraction.Instance;
 		CellScript cell = gridInteraction.currentSelectedCell.GetComponent<CellScript>();
-		if (cell.isFilled || !cell.CanEdit)
+		if (!cell.CanEdit || cell.isFilled && cell.correctAndLocked)
 		{
 			return;
+		}
+		foreach (GridWord word in XmlParser.Instance.gridWords)
+		{
+			GameObject placedKey;
+			if (word.placedWordCells.TryGetValue(cell.transform, out placedKey))
+			{
+				placedKey.GetComponent<InputKeyboardKey>().isDisable = false;
+				placedKey.SetActive(word == gridInteraction.currentSelectedWord);
+				word.placedWordCells.Remove(cell.transform);
+			}
 		}
 		cell.InputText.text = key.keyValue;
 		cell.isFilled = true;

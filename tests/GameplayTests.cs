@@ -60,6 +60,28 @@ public class GameplayTests
     }
 
     [Fact]
+    public void AWrongLetterIsReplacedAndItsKeyGoesBackButACheatLetterStays()
+    {
+        Scene scene = OpenFreeEpisode();
+        GameObject wrongKey = scene.Find("P");
+        Assert.Contains(" S [.] .  . ", scene.Do("tap P", "tap 1,1", "tap S"));
+        Assert.True(wrongKey.activeSelf);
+
+        scene.Do("tap CheatButton", "tap 2,1", "tap " + scene.Find("Keyboard").transform.Cast<Transform>().First(key => key.gameObject.activeSelf).name);
+        Assert.Equal("O", scene.Find("2,1").GetComponent<CellScript>().InputText.text);
+        scene.Do(Enumerable.Repeat("tap CheatButton", 10).ToArray());
+        Assert.True(PuzzleStateService.IsCompleted("2111"));
+    }
+
+    [Fact]
+    public void BackFromAGameHidesTheProgressPanel()
+    {
+        string store = OpenFreeEpisode().Do("tap Back", "tap HomeButton", "tap Store", "tap ResumeButton", "tap Back");
+        Assert.Contains("== PuzzleStorePanel ==", store);
+        Assert.DoesNotContain("ProgressPanel", store);
+    }
+
+    [Fact]
     public void BackSavesProgressAndResumeBringsTheLettersBackAfterARestart()
     {
         string device = Game.NewDevice();

@@ -111,9 +111,10 @@ public class StoreAndSocialTests
     }
 
     [Fact]
-    public void AdvanceButtonDarkensOnPressAndBuysItsSeasonWithAPass()
+    public void AdvanceButtonDarkensOnPressAndBuysItsSeasonWithAPassThatStaysOwnedAfterARestart()
     {
-        Scene scene = Game.Start();
+        string device = Game.NewDevice();
+        Scene scene = Game.Start(device);
         AdvanceButtonFunctions button = scene.Find("NewSeason").GetComponent<AdvanceButtonFunctions>();
         button.OnPointerDown(new PointerEventData());
         Assert.Equal(Color.black, scene.Find("Label").GetComponent<Text>().color);
@@ -122,7 +123,22 @@ public class StoreAndSocialTests
         Assert.Equal("buttonpress", AudioManager.Instance.AudioSource.playedOneShots.Last().name);
 
         Assert.Contains("\"Harbor Lights Season 2 is yours!\"", scene.Do("tap NewSeason"));
-        Assert.True(PlayerStoreService.Instance.IsSeasonPurchased("112"));
+        Assert.Null(scene.Run("quit"));
+        Assert.Null(Engine.lastException);
+        string restarted = Game.Start(device).Show();
+        Assert.Contains("\"Harbor Lights Season 2 is yours!\"", restarted);
+        Assert.DoesNotContain("New: Harbor Lights", restarted);
+    }
+
+    [Fact]
+    public void AdvanceButtonOffersSeasonPassesToAPlayerWithNone()
+    {
+        Scene scene = Game.Start();
+        scene.Do("tap Store", "tap Drama", "tap Harbor Lights", "tap Season 1", "tap Yes", "tap HomeButton");
+        string offer = scene.Do("tap NewSeason");
+        Assert.Contains("[BuySeasonPassesButton]", offer);
+        Assert.DoesNotContain("[SubscribeButton]", offer);
+        Assert.Contains("\"New: Harbor Lights Season 2\"", offer);
     }
 
     [Fact]
