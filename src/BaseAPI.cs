@@ -21,9 +21,18 @@ public class BaseAPI
 		Success = request.result == UnityWebRequest.Result.Success;
 		if (!Success)
 		{
-			ErrorAnswer answer = request.result == UnityWebRequest.Result.ProtocolError ? Read<ErrorAnswer>() : null;
+			ErrorAnswer answer = null;
+			try
+			{
+				answer = request.result == UnityWebRequest.Result.ProtocolError ? Read<ErrorAnswer>() : null;
+			}
+			catch (System.Exception)
+			{
+				// the body is no JSON answer (a proxy's error page): the request's own error stands
+			}
 			Error = answer != null && !string.IsNullOrEmpty(answer.error) ? answer.error : request.error;
 		}
+		request.Dispose();
 	}//
 
 	public T Read<T>()

@@ -5,7 +5,8 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 /// <summary>
-/// Downloads a file once and keeps it in Application.persistentDataPath under the URL's file name.
+/// Downloads a file once and keeps it in Application.persistentDataPath under the URL's file name;
+/// Response stays null when the download fails.
 /// </summary>
 public class DownloadRequest
 {
@@ -27,10 +28,13 @@ public class DownloadRequest
 			if (request.result == UnityWebRequest.Result.Success)
 			{
 				File.WriteAllBytes(path, request.downloadHandler.data);
+				request.Dispose();
 			}
 			else
 			{
 				ConsoleLog.LogError("Download of " + url + " failed: " + request.error);
+				request.Dispose();
+				yield break;
 			}
 		}
 		Response = new ResponseData { cacheInfo = new CacheInfo { path = path } };

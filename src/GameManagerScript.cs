@@ -34,6 +34,12 @@ public class GameManagerScript : MonoBehaviour
 		UIManagerScript.Instance.IsEnableProgressPanel = true;
 		DownloadRequest request = new DownloadRequest(PuzzleCatalogService.Instance.GetEpisode(puzzleId).XMLUrl);
 		yield return request.Send();
+		if (request.Response == null)
+		{
+			UIManagerScript.Instance.IsEnableProgressPanel = false;
+			UIManagerScript.Instance.ShowAlert(Localize.GetWord("server_error", "Something went wrong =("));
+			yield break;
+		}
 
 		initializing = true;
 		PuzzleStateService.CurrentPuzzleState = PuzzleStateService.Load(puzzleId);

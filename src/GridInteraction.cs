@@ -164,8 +164,8 @@ public class GridInteraction : MonoBehaviour
 
 		//Go to the next available question
 		NextQuation();
-		//check whether the current cell is filled or not
-		if(currentSelectedCell.GetComponent<CellScript>().isFilled)
+		//check whether the current cell is filled or not (a full grid has no empty cell to go on to)
+		if(currentSelectedCell.GetComponent<CellScript>().isFilled && !checkAllCellsAreFilled())
 		{
 			//if the cell is filled then go to next cell
 			selectNextKey();

@@ -19,7 +19,7 @@ public class LoadApiDataManager : CSharpSingleton<LoadApiDataManager>
 		DownloadRequest request = new DownloadRequest(url);
 		yield return request.Send();
 
-		string path = request.Response.cacheInfo.GetLocalFilePath();
+		string path = request.Response == null ? string.Empty : request.Response.cacheInfo.GetLocalFilePath();
 		Texture2D texture = new Texture2D(2, 2);
 		if (File.Exists(path) && texture.LoadImage(File.ReadAllBytes(path)))
 		{

@@ -55,7 +55,7 @@ public class MSP_FacebookShareScript : MonoBehaviour {
         string episode = aTemp.Sequence;
 
         PuzzleTitleSeason pts = PuzzleCatalogService.Instance.GetSeason(aTemp.SeasonID);
-        string season = pts.Sequence;
+        string season = pts != null ? pts.Sequence : string.Empty;
 
         Dictionary<string, string> dic = new Dictionary<string, string>();
         dic.Add("{player}", UserName);
@@ -77,7 +77,7 @@ public class MSP_FacebookShareScript : MonoBehaviour {
         footer = footer.ReplaceValues(dic);
 
         string url = GameConfig.facebook_post_image;
-        if (!string.IsNullOrEmpty(pts.Season_img))
+        if (pts != null && !string.IsNullOrEmpty(pts.Season_img))
         {
             string filename = Path.GetFileName(pts.Season_img);
             if (!string.IsNullOrEmpty(filename))
@@ -164,9 +164,18 @@ public class MSP_FacebookShareScript : MonoBehaviour {
     private void FetchProfileCallback(IResult result)
     {
         JSONObject json = new JSONObject(result.RawResult);
+        UIManagerScript.Instance.IsEnableProgressPanel = false;
+        if (json.GetField("name") == null)
+        {
+            return;
+        }
         UserName = json.GetField("name").ToString().Trim(new char[] { '"' }).Unescape();
         UserID = SPFacebook.instance.UserId;
-        UIManagerScript.Instance.IsEnableProgressPanel = false;
+        if (postingScreenName == "changeAccount")
+        {
+            // the new account's profile is fetched: OnAuth shows it and fetches no more
+            postingScreenName = string.Empty;
+        }
         OnAuth();
     }
 
@@ -233,6 +242,7 @@ public class MSP_FacebookShareScript : MonoBehaviour {
 	}
 
 	private void OnLikesLoaded() {
+		SPFacebook.instance.removeEventListener("likes_list_loaded", OnLikesLoaded);
 		bool doesUserLikeThePage =  SPFacebook.instance.IsUserLikesPage(SPFacebook.instance.UserId, pageID);
 
 		if(doesUserLikeThePage) {

@@ -81,7 +81,7 @@ public class MyPuzzleEpisodeListPanel : MonoBehaviour
                 InitializeEpisodeList(categoryDictID, subCategoryDictID, seasonDictID, ep.ID, i);
             }
 
-            Helper.SetGridHeight(gridLayout, scrollContent, episodes.Count / 3);
+            Helper.SetGridHeight(gridLayout, scrollContent, (episodes.Count + 2) / 3);
         }
 
         UIManagerScript.Instance.IsEnableProgressPanel = false;
@@ -142,6 +142,10 @@ public class MyPuzzleEpisodeListPanel : MonoBehaviour
         var puzzle = CSharpSingleton<PuzzleCatalogService>.Instance.GetEpisode(episodeKey);
         var request = new DownloadRequest(puzzle.XMLUrl);
         yield return request.Send();
+        if (request.Response == null)
+        {
+            yield break;
+        }
 
         uiItem.busy = true;
         _UI_GridGenerator.Instance.BuildGrid(request.Response.cacheInfo.GetLocalFilePath(), myPuzzleGrid);

@@ -76,14 +76,16 @@ public class MyPuzzlePanelScript : MonoBehaviour
             if (subCategories != null && subCategories.Count > 0)
             {
                 InitializeCategoryTitle(cat.CategoryName, index: idx);
+                var placedItems = 0;
                 foreach (var sub in subCategories)
                 {
                     if (PuzzleCategoryManager.Instance.IsAnySeasonByInSubCategory(sub.SubCategoryID))
                     {
                         InitializeCategoryItem(cat.CategoryID, sub.SubCategoryID);
+                        placedItems++;
                     }
                 }
-                var itemLength = subCategories.Count;
+                var itemLength = placedItems;
                 InstantiateRemainRowObjectAsBlanck(itemLength);
             }
         }
@@ -103,10 +105,10 @@ public class MyPuzzlePanelScript : MonoBehaviour
         }
         else
         {
-            remainRowItemInRow = remainRowCells % limit;
+            remainRowItemInRow = (limit - remainRowCells % limit) % limit;
         }
 
-        for (var idx = 0; idx <= remainRowItemInRow; idx++)
+        for (var idx = 0; idx < remainRowItemInRow; idx++)
         {
             InstantiateBlackObject();
         }

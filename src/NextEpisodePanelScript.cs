@@ -62,7 +62,7 @@ public class NextEpisodePanelScript : MonoBehaviour
             });
 		}
 
-		if (state.completionAnalyticSent == false)
+		if (state.completionAnalyticSent == false && PuzzleStateService.IsCompleted (puzzle.ID))
 		{
 			// Analytics
 			SendAnalytic (title.SubCategoryName, season.Season_Name, puzzle.FormatedName);
@@ -96,6 +96,10 @@ public class NextEpisodePanelScript : MonoBehaviour
 		
 		DownloadRequest request = new DownloadRequest(puzzle.XMLUrl);
 		yield return request.Send();
+		if (request.Response == null)
+		{
+			yield break;
+		}
 		_UI_GridGenerator.Instance.BuildGrid(request.Response.cacheInfo.GetLocalFilePath(), myPuzzleGrid);
 	}
 

@@ -104,5 +104,6 @@ public class PurchasePassesCompletePanel : MonoBehaviour
 	private void OnDestroy()
 	{
 		animationEventListener.onEventTriggered -= OnAnimateEvent;
+		PlayerService.Instance.OnPlayerInitialized -= OnPlayerInitialized;
 	}
 }

@@ -187,7 +187,15 @@ public class PuzzleCategoryManager : MonoBehaviour
 		}
  		
 		PuzzleMetadata episode = CSharpSingleton < PuzzleCatalogService >.Instance.GetEpisode(PuzzleStateService.LastPlayedPuzzleId);
+		if(episode == null)
+		{
+			return string.Empty;
+		}
 		PuzzleTitleSeason season = CSharpSingleton < PuzzleCatalogService >.Instance.GetSeason(episode.SeasonID);
+		if(season == null)
+		{
+			return string.Empty;
+		}
  		string subcatname = GetSubCategoryTitle(episode.SubCategoryID);
 		string resumeEpisode = subcatname + "\n" + string.Format("S{0} E{1}", season.Sequence, episode.Sequence);
 		return resumeEpisode;

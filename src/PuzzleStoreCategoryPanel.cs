@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -39,7 +40,7 @@ public class PuzzleStoreCategoryPanel : MonoBehaviour
 
 		Helper.ClearOldListItems(gridLayout);
 		categoryTitleText.text = PuzzleCategoryManager.Instance.GetCategoryTitle(category);
-		foreach (var title in PuzzleCatalogService.Instance.GetTitles(category))
+		foreach (var title in PuzzleCatalogService.Instance.GetTitles(category) ?? new List<PuzzleTitle>())
 		{
 			var item = Instantiate(storeTitleItem);
 			item.name = title.SubCategoryName;

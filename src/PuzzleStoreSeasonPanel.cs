@@ -85,9 +85,12 @@ public class PuzzleStoreSeasonPanel : MonoBehaviour
 
         var seasons = PuzzleCatalogService.Instance.GetSeasons(PuzzleCategoryManager.Instance.SubCategory);
         
-        foreach (var season in seasons)
+        if (seasons != null)
         {
-            StartCoroutine(PuzzleCatalogService.Instance.FetchSeasonEpisodes(season.SeasonID));
+            foreach (var season in seasons)
+            {
+                StartCoroutine(PuzzleCatalogService.Instance.FetchSeasonEpisodes(season.SeasonID));
+            }
         }
         
         UIManagerScript.Instance.IsEnableProgressPanel = false;

@@ -34,7 +34,12 @@ public class UiEffectsCanvasManager : MonoBehaviour
 
 	IEnumerator MoveIconPassCoroutine(GameObject icon, int balance)
 	{
-		yield return new WaitForSeconds(0.5f);
+		Vector3 start = icon.transform.position;
+		for (float t = 0; t < 1; t += Time.deltaTime / 0.5f)
+		{
+			icon.transform.position = Vector3.Lerp(start, passesBalanceText.transform.position, t);
+			yield return null;
+		}
 		icon.transform.position = passesBalanceText.transform.position;
 		passesBalanceText.text = balance.ToString();
 		AlphaGreenObject = 1;

@@ -47,6 +47,14 @@ public class SPFacebook : SA_Singleton<SPFacebook>
         listeners[eventName].Add(handler);
     }
 
+    public void removeEventListener(string eventName, Action handler)
+    {
+        if (listeners.ContainsKey(eventName))
+        {
+            listeners[eventName].Remove(handler);
+        }
+    }
+
     void Dispatch(string eventName)
     {
         if (listeners.ContainsKey(eventName))

@@ -33,6 +33,11 @@ namespace UnityEngine
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+        {
+            return a * (1 - t) + b * t;
+        }
+
         public static Vector3 operator *(Vector3 v, float f)
         {
             return new Vector3(v.x * f, v.y * f, v.z * f);

@@ -56,6 +56,11 @@ namespace UnityEngine.Networking
             return new UnityWebRequest { message = message };
         }
 
+        public void Dispose()
+        {
+            message.Dispose();
+        }
+
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             return new UnityWebRequestAsyncOperation { task = Send() };

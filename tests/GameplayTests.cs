@@ -95,6 +95,22 @@ public class GameplayTests
     }
 
     [Fact]
+    public void ResumeIsHiddenForAnEpisodeGoneFromTheCatalogAndSaysSoWhenItsFileCannotBeDownloaded()
+    {
+        Scene scene = Game.Start();
+        PuzzleStateService.LastPlayedPuzzleId = "2119";
+        Assert.DoesNotContain("[ResumeButton]", scene.Do("tap MyPuzzles"));
+
+        PuzzleMetadata episode = PuzzleCatalogService.Instance.GetEpisode("2111");
+        episode.XMLUrl = episode.XMLUrl.Replace("2111.xml", "2119.xml");
+        PuzzleStateService.LastPlayedPuzzleId = "2111";
+        string alert = scene.Do("tap HomeButton", "tap MyPuzzles", "tap ResumeButton");
+        Assert.Contains("== MyPuzzlePanel ==", alert);
+        Assert.Contains("\"Something went wrong =(\"", alert);
+        Assert.DoesNotContain("ProgressPanel", alert);
+    }
+
+    [Fact]
     public void FillingEveryCellRightCompletesTheEpisodeAndNextEpisodeOpensTheNext()
     {
         Scene scene = Game.Start();

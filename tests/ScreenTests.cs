@@ -1,5 +1,9 @@
+using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using Xunit;
 
 public class ScreenTests
@@ -9,7 +13,10 @@ public class ScreenTests
     {
         Scene scene = Game.Start();
         scene.Do("tap Store", "tap Drama", "tap Harbor Lights", "tap Season 1", "tap Yes", "tap CloseButton", "tap HomeButton");
-        string seasons = scene.Do("tap MyPuzzles", "tap Harbor Lights");
+        scene.Do("tap MyPuzzles");
+        // each category's title row and its row of titles are filled up to three cells
+        Assert.Equal(12, Helper.GetActiveChildLength(scene.Find("MyPuzzlePanel").GetComponent<MyPuzzlePanelScript>().gridLayout));
+        string seasons = scene.Do("tap Harbor Lights");
         Assert.Contains("== PuzzleSeasonList ==", seasons);
         Assert.Contains("\"Season 1\"", seasons);
         Assert.DoesNotContain("Season 2", seasons);
@@ -20,6 +27,8 @@ public class ScreenTests
         Assert.Contains("\"E02\"", episodes);
         Assert.Contains("<LockObject>", episodes);
         Assert.Contains(" .  #  #  . ", episodes);
+        MyPuzzleEpisodeListPanel episodeList = scene.Find("PuzzleEpisodeListPanel").GetComponent<MyPuzzleEpisodeListPanel>();
+        Assert.Equal(episodeList.gridLayout.cellSize.y, episodeList.scrollContent.sizeDelta.y);
         Assert.Contains("== MyPuzzlePanel ==", scene.Do("tap BackButton"));
     }
 
@@ -48,6 +57,40 @@ public class ScreenTests
         Assert.Contains("[Harbor Lights S1 E2]", episodes);
         Assert.DoesNotContain("<LockObject>", episodes);
         Assert.EndsWith("== PuzzleStoreSeasonListPanel ==", scene.Do("tap BackButton").Split("\n  ")[0]);
+    }
+
+    [Fact]
+    public void StoreSeasonsBehindAProxysErrorPageListNoneAndHideTheProgressPanel()
+    {
+        Scene scene = Game.Start();
+        string serverUrl = GameConfig.server_url;
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        HttpListener proxy = new HttpListener();
+        proxy.Prefixes.Add("http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/");
+        probe.Stop();
+        proxy.Start();
+        Task.Run(() =>
+        {
+            while (proxy.IsListening)
+            {
+                HttpListenerResponse response = proxy.GetContext().Response;
+                response.StatusCode = 502;
+                response.Close(Encoding.UTF8.GetBytes("<html><body>Bad Gateway</body></html>"), false);
+            }
+        });
+        GameConfig.server_url = proxy.Prefixes.First();
+        try
+        {
+            string seasons = scene.Do("tap Store", "tap Sci-Fi", "tap Nebula Drift");
+            Assert.Contains("== PuzzleStoreSeasonListPanel ==", seasons);
+            Assert.DoesNotContain("ProgressPanel", seasons);
+        }
+        finally
+        {
+            GameConfig.server_url = serverUrl;
+            proxy.Stop();
+        }
     }
 
     [Fact]
