@@ -183,12 +183,7 @@ public class MyPuzzleEpisodeListPanel : MonoBehaviour
             }
             else
             {
-
-                var thePuzzle = CSharpSingleton<PuzzleCatalogService>.Instance.GetEpisode(EpisodeKey);
-
                 GameManagerScript.Instance.GenerateGrid(EpisodeKey, this.gameObject);
-
-
             }
         }
         else
@@ -301,10 +296,6 @@ public class MyPuzzleEpisodeListPanel : MonoBehaviour
         {
             UIManagerScript.Instance.IsEnableProgressPanel = true;
         }
-
-        var cat_dict_id    = PuzzleCategoryManager.Instance.Category;
-        var subCat_dict_id = PuzzleCategoryManager.Instance.SubCategory;
-        var season_dict_id = PuzzleCategoryManager.Instance.Season;
 
         var ep = CSharpSingleton<PuzzleCatalogService>.Instance.GetEpisodes(PuzzleCategoryManager.Instance.Season);
         if (ep == null || ep.Count == 0)

@@ -85,8 +85,7 @@ public class MyPuzzlePanelScript : MonoBehaviour
                         placedItems++;
                     }
                 }
-                var itemLength = placedItems;
-                InstantiateRemainRowObjectAsBlanck(itemLength);
+                InstantiateRemainRowObjectAsBlanck(placedItems);
             }
         }
         var rowLength = 3;

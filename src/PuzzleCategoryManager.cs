@@ -119,8 +119,7 @@ public class PuzzleCategoryManager : MonoBehaviour
 	/// <returns></returns>
 	public bool IsAnySeasonPurchasedInCategory(string categoryId)
 	{
-		bool found = CSharpSingleton < PlayerService >.Instance.Player.parent_categories.Contains(categoryId);
-		return found;
+		return CSharpSingleton < PlayerService >.Instance.Player.parent_categories.Contains(categoryId);
 	}//
 
 	/// <summary>
@@ -130,8 +129,7 @@ public class PuzzleCategoryManager : MonoBehaviour
 	/// <returns></returns>
 	public bool IsAnySeasonByInSubCategory(string subcategoryKey)
 	{
-		bool found = CSharpSingleton < PlayerService >.Instance.Player.parent_titles.Contains(subcategoryKey);
-		return found;
+		return CSharpSingleton < PlayerService >.Instance.Player.parent_titles.Contains(subcategoryKey);
 	}//
 	#endregion
 	
@@ -197,8 +195,7 @@ public class PuzzleCategoryManager : MonoBehaviour
 			return string.Empty;
 		}
  		string subcatname = GetSubCategoryTitle(episode.SubCategoryID);
-		string resumeEpisode = subcatname + "\n" + string.Format("S{0} E{1}", season.Sequence, episode.Sequence);
-		return resumeEpisode;
+		return subcatname + "\n" + string.Format("S{0} E{1}", season.Sequence, episode.Sequence);
 	}//
 	
 	

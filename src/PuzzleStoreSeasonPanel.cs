@@ -143,7 +143,7 @@ public class PuzzleStoreSeasonPanel : MonoBehaviour
 
         var seasonData = PuzzleCatalogService.Instance.GetSeason(seasonKey);
         
-        var instance = (GameObject)Instantiate(storeSeasonItem);
+        var instance = Instantiate(storeSeasonItem);
         instance.name = seasonTitle;
         instance.SetActive(true);
         instance.transform.SetParent(gridLayout.transform, false);
