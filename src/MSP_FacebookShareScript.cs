@@ -47,14 +47,14 @@ public class MSP_FacebookShareScript : MonoBehaviour {
 	{
         postingScreenName = "hint";
 
-        PuzzleMetadata aTemp = PuzzleCatalogService.Instance.GetEpisode(PuzzleStateService.CurrentPuzzleState.puzzleId);
-        PuzzleTitle title = PuzzleCatalogService.Instance.GetTitle(aTemp.SubCategoryID);
+        PuzzleMetadata puzzle = PuzzleCatalogService.Instance.GetEpisode(PuzzleStateService.CurrentPuzzleState.puzzleId);
+        PuzzleTitle title = PuzzleCatalogService.Instance.GetTitle(puzzle.SubCategoryID);
 
         string subcategoryName = title.SubCategoryName;
 
-        string episode = aTemp.Sequence;
+        string episode = puzzle.Sequence;
 
-        PuzzleTitleSeason pts = PuzzleCatalogService.Instance.GetSeason(aTemp.SeasonID);
+        PuzzleTitleSeason pts = PuzzleCatalogService.Instance.GetSeason(puzzle.SeasonID);
         string season = pts != null ? pts.Sequence : string.Empty;
 
         Dictionary<string, string> dic = new Dictionary<string, string>();
@@ -106,10 +106,10 @@ public class MSP_FacebookShareScript : MonoBehaviour {
     {
         postingScreenName = "episode";
 
-        PuzzleMetadata aTemp = PuzzleCatalogService.Instance.GetEpisode(PuzzleStateService.CurrentPuzzleState.puzzleId);
-        PuzzleTitle title = PuzzleCatalogService.Instance.GetTitle(aTemp.SubCategoryID);
+        PuzzleMetadata puzzle = PuzzleCatalogService.Instance.GetEpisode(PuzzleStateService.CurrentPuzzleState.puzzleId);
+        PuzzleTitle title = PuzzleCatalogService.Instance.GetTitle(puzzle.SubCategoryID);
 
-        PuzzleTitleSeason pts = PuzzleCatalogService.Instance.GetSeason(aTemp.SeasonID);
+        PuzzleTitleSeason pts = PuzzleCatalogService.Instance.GetSeason(puzzle.SeasonID);
 
         Dictionary<string, string> dic = new Dictionary<string, string>();
         dic.Add("{player}", UserName);

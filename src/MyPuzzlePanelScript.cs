@@ -79,7 +79,7 @@ public class MyPuzzlePanelScript : MonoBehaviour
                 var placedItems = 0;
                 foreach (var sub in subCategories)
                 {
-                    if (PuzzleCategoryManager.Instance.IsAnySeasonByInSubCategory(sub.SubCategoryID))
+                    if (PuzzleCategoryManager.Instance.IsAnySeasonPurchasedInSubCategory(sub.SubCategoryID))
                     {
                         InitializeCategoryItem(cat.CategoryID, sub.SubCategoryID);
                         placedItems++;
@@ -109,10 +109,10 @@ public class MyPuzzlePanelScript : MonoBehaviour
 
         for (var idx = 0; idx < remainRowItemInRow; idx++)
         {
-            InstantiateBlackObject();
+            InstantiateBlankObject();
         }
     }
-    private void InstantiateBlackObject()
+    private void InstantiateBlankObject()
     {
         //Init Blank grid cell
         var blankItem = Instantiate(blankGridCell);
@@ -170,14 +170,14 @@ public class MyPuzzlePanelScript : MonoBehaviour
      */
     private void InitializeCategoryTitle(string titleText, int index)
     {
-        InstantiateBlackObject();
+        InstantiateBlankObject();
 
         var title = Instantiate(myPuzzleCategories[index]);
         title.SetActive(true);
         title.transform.SetParent(gridLayout.transform, false);
         title.transform.localScale = Vector3.one;
 
-        InstantiateBlackObject();
+        InstantiateBlankObject();
     }
 
     #endregion

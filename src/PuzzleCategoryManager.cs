@@ -127,7 +127,7 @@ public class PuzzleCategoryManager : MonoBehaviour
 	/// </summary>
 	/// <param name="subcategoryKey">subcategoryKey</param>
 	/// <returns></returns>
-	public bool IsAnySeasonByInSubCategory(string subcategoryKey)
+	public bool IsAnySeasonPurchasedInSubCategory(string subcategoryKey)
 	{
 		return CSharpSingleton < PlayerService >.Instance.Player.parent_titles.Contains(subcategoryKey);
 	}//
